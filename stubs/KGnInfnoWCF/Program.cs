@@ -152,7 +152,7 @@ namespace KGnInfnoWCF
         public static ServiceHost Abrir(string direccion)
         {
             ServiceHost host = new ServiceHost(typeof(ServidorKactus));
-            host.AddServiceEndpoint(typeof(IAppServerWcf), new NetTcpBinding(SecurityMode.None), direccion);
+            host.AddServiceEndpoint(typeof(IAppServerWcf), new NetTcpBinding(SecurityMode.Transport), direccion);
             host.Open();
             return host;
         }

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.ServiceModel;
 using System.Text;
@@ -41,7 +42,7 @@ namespace KGnInfnoBD.Tests
         }
 
         [Fact]
-        public void ProgramLogin_AceptaUsuarioYRechazaClaveVacia()
+        public void ProgramLogin_AceptaUsuarioYRechazaClaveVaciaOTiempoVencido()
         {
             object datosOUT;
             string error;
@@ -49,6 +50,13 @@ namespace KGnInfnoBD.Tests
             Assert.Equal(new object[] { "usuario" }, (object[])datosOUT);
             Assert.Equal(1, Login("", out datosOUT, out error));
             Assert.Equal("Falta el usuario o la clave", error);
+            IContextChannel canal = (IContextChannel)typeof(KGnInfno).GetField("com", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(kgninfno);
+            canal.OperationTimeout = TimeSpan.FromSeconds(1);
+            lock (Console.Out)
+            {
+                // El servidor queda detenido al imprimir la llamada: el login vence su tiempo
+                Assert.NotEqual(0, Login("clave", out datosOUT, out error));
+            }
         }
 
         [Fact]

@@ -294,7 +294,7 @@ namespace KGnInfnoBD
             {
                 p_data_out = 0;
                 p_txtError = e.Message;
-                return 0;
+                return -1;
             }
             catch (Exception ex)
             {

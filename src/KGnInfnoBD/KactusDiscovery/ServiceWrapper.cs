@@ -14,7 +14,7 @@ namespace KactusDiscovery
         /// </summary>
         public ServiceWrapper(string valueA, string valueB)
         {
-            fabrica = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None), new EndpointAddress("net.tcp://" + valueA + "/" + valueB));
+            fabrica = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.Transport), new EndpointAddress("net.tcp://" + valueA + "/" + valueB));
         }
 
         /// <summary>
