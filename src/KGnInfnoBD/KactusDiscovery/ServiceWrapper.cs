@@ -10,11 +10,11 @@ namespace KactusDiscovery
         private ChannelFactory<T> fabrica;
 
         /// <summary>
-        /// valueA: servidor de aplicaciones (host o host:puerto); valueB: nombre del servicio
+        /// servidor: host o host:puerto del servidor de aplicaciones; servicio: nombre del servicio
         /// </summary>
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string servidor, string servicio)
         {
-            fabrica = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.Transport), new EndpointAddress("net.tcp://" + valueA + "/" + valueB));
+            fabrica = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.Transport), new EndpointAddress("net.tcp://" + servidor + "/" + servicio));
         }
 
         /// <summary>
