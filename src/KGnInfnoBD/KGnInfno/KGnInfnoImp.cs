@@ -421,8 +421,7 @@ namespace KGnInfnoBD
             try
             {
                 object[] datos = (object[])pDataIN;
-                int retorno = com.GenerarRMT(datos);
-                return retorno;
+                return com.GenerarRMT(datos);
             }
             catch (FaultException e)
             {
